@@ -218,7 +218,8 @@ public class MapInform : MonoBehaviour {
   
 			StreamReader sr = new StreamReader(global.Global.saveflie);
 			char[] fileContain = sr.ReadToEnd ().ToCharArray ();
-			fileContain [2 * global.Global.Level] = '1';
+			if (global.Global.Level < global.Global.Level_num)
+				fileContain [2 * global.Global.Level] = '1';
 			sr.Close ();
 
             sr = new StreamReader(global.Global.saveflie);

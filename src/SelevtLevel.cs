@@ -61,7 +61,7 @@ public class SelevtLevel : MonoBehaviour {
             string line0 = sr.ReadLine();
             int index = 0;
             for (; index<line0.Length && line0[index] != ':'; index++);
-            record[i-1].GetComponent<UnityEngine.UI.Text>().text = "Level"+(i).ToString()+"\n最高分: "+line0.Remove(0,index);
+            record[i-1].GetComponent<UnityEngine.UI.Text>().text = "Level"+(i).ToString()+"\n最高分: "+line0.Remove(0,index+1);
 		}
 		sr.Close ();
 	}

@@ -321,7 +321,8 @@ public class MapInform : MonoBehaviour {
 		SceneManager.LoadScene ("Begin");
 	}
 		
-	void FixedUpdate() {
+	void Update() {
+		if (Time.timeScale == 0) return;	// 暂停时不响应
 		if (Input.GetMouseButtonDown (0) && game_state == WAIT) {
 			game_state = 2;
 			Player.SendMessage ("Begin");
@@ -339,7 +340,7 @@ public class MapInform : MonoBehaviour {
 		}
 
 		if (Input.GetKeyDown (KeyCode.KeypadMinus)) {
-			Time.timeScale -= 0.2f;
+			Time.timeScale = Mathf.Max (0.2f, Time.timeScale - 0.2f);
 		}
 	}
 															 

@@ -46,7 +46,7 @@ public class SelevtLevel : MonoBehaviour {
 	}
 
 	void AdjustPosition() {
-		int temp = -( presentLevel_index + 1 - global.Global.presentLevel)*1200;
+		float temp = -( presentLevel_index + 1 - global.Global.presentLevel)*x_a;
 		Preview.transform.Translate (temp, 0, 0);
 		Debug.Log (temp);
 	}

@@ -221,6 +221,10 @@ namespace UnityEngine {
 		public static float Log (float f) {
 			return (float)Math.Log (f);
 		}
+
+		public static float Max (float a, float b) {
+			return Math.Max (a, b);
+		}
 	}
 
 	public class Rigidbody : Component {
@@ -279,7 +283,9 @@ namespace UnityEngine {
 					b.Call (method, null);
 		}
 
-		// Start (也包括这一帧中才启用的), FixedUpdate (时间未停止时), Update, 然后移除销毁的物体, 清除这一帧的输入
+		static float fixedDue;
+
+		// Start (也包括这一帧中才启用的), FixedUpdate (游戏时间每过 0.02 秒一次), Update, 然后移除销毁的物体, 清除这一帧的输入
 		public static void Frame (float dt) {
 			Time.deltaTime = dt * Time.timeScale;
 			for (List<MonoBehaviour> fresh; (fresh = Live ().Where (b => !b.started).ToList ()).Count > 0; )
@@ -287,7 +293,7 @@ namespace UnityEngine {
 					b.started = true;
 					b.Call ("Start", null);
 				}
-			if (Time.timeScale > 0)
+			for (fixedDue += Time.deltaTime; fixedDue >= 0.02f; fixedDue -= 0.02f)
 				Each ("FixedUpdate");
 			Each ("Update");
 			scene.RemoveAll (g => g.destroyed);

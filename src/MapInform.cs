@@ -46,7 +46,7 @@ public class MapInform : MonoBehaviour {
 		}
 		// 生成砖块格局
 		Player=GameObject.Find("Player");
-		GameObject[] lives_Sprite = new GameObject[3];
+		GameObject[] lives_Sprite = new GameObject[left_life];
 		for (int i = 0; i < left_life; i++) {
 			lives_Sprite[i]=Instantiate (Life, new Vector3 (1.7f + i * 0.42f, -4.8f, -1.0f), new Quaternion ());   
 		}
@@ -69,13 +69,13 @@ public class MapInform : MonoBehaviour {
 		else if (global.Global.Level == 1) {
 			string fileName = global.Global.saveflie;
 			StreamReader sr = new StreamReader(fileName);
-			string asq;
+			string line;
 			string[] result = new string[10];
 
 			sr.ReadLine ();
 			for (int i = 0; i < 18; i++) {
-				asq = sr.ReadLine ();
-				result = asq.Split (' ');
+				line = sr.ReadLine ();
+				result = line.Split (' ');
 
 				for (int j = 0; j < result.Length; j++) {
 					Matrix [i, j] = System.Convert.ToInt32(result [j]);
@@ -86,13 +86,13 @@ public class MapInform : MonoBehaviour {
 		else {
 			string fileName = global.Global.saveflie;
 			StreamReader sr = new StreamReader(fileName);
-			string asq;
+			string line;
 			string[] result = new string[10];
 			for (int i = 0; i < 19 * (global.Global.Level - 1)+1; i++)
 				sr.ReadLine ();
 			for (int i = 0; i < 18; i++) {
-				asq = sr.ReadLine ();
-				result = asq.Split (' ');
+				line = sr.ReadLine ();
+				result = line.Split (' ');
 				for (int j = 0; j < result.Length; j++) {
 					Matrix [i, j] = System.Convert.ToInt32(result [j]);
 				}
@@ -224,15 +224,14 @@ public class MapInform : MonoBehaviour {
 
             sr = new StreamReader(global.Global.saveflie);
             // The code snippet is to read the highest score of Level
-            int i;
-            for (i = 0; i < global.Global.Level * 19; i++)
+            for (int i = 0; i < global.Global.Level * 19; i++)
                 sr.ReadLine();
             char[] record = sr.ReadLine().ToCharArray();
             sr.Close();
             int index = 0;
             for (; record[index] != ':'; index++);
             index++;
-            int oldScore = int.Parse(new string(record, index, new string(record).Length - index));
+            int oldScore = int.Parse(new string(record, index, record.Length - index));
             int newScore = oldScore;
             if (newScore < score)
                 newScore = score;

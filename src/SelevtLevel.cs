@@ -8,10 +8,10 @@ public class SelevtLevel : MonoBehaviour {
 
 
 	private GameObject Preview;
-	private GameObject[] lockFlag = new GameObject[5];
-	private GameObject[] record = new GameObject[5];
+	private GameObject[] lockFlag = new GameObject[global.Global.Level_num];
+	private GameObject[] record = new GameObject[global.Global.Level_num];
 	float x_a =1200, x_r=1200;
-	bool[] isLocking=new bool[5];
+	bool[] isLocking=new bool[global.Global.Level_num];
 	private int presentLevel_index;
 	private bool allowLoadSave;
 	// Use this for initialization
@@ -37,7 +37,7 @@ public class SelevtLevel : MonoBehaviour {
 
 	void SelectLeft() {
 		if (presentLevel_index == 0) {
-			presentLevel_index = 4;
+			presentLevel_index = global.Global.Level_num - 1;
 			Preview.transform.Translate (-x_a * (global.Global.Level_num - 1), 0,0);
 		} else {
 			presentLevel_index--;
@@ -54,14 +54,13 @@ public class SelevtLevel : MonoBehaviour {
 	void ReflashScore() {
 		StreamReader sr = new StreamReader (global.Global.saveflie);
         sr.ReadLine();
-		for (int i = 1; i <=5; i++) {
-            int j;
-			for (j = 0; j < 18; j++)
+		for (int i = 1; i <= global.Global.Level_num; i++) {
+			for (int j = 0; j < 18; j++)
 				sr.ReadLine ();
-            string line0 = sr.ReadLine();
+            string line = sr.ReadLine();
             int index = 0;
-            for (; index<line0.Length && line0[index] != ':'; index++);
-            record[i-1].GetComponent<UnityEngine.UI.Text>().text = "Level"+(i).ToString()+"\n最高分: "+line0.Remove(0,index+1);
+            for (; index<line.Length && line[index] != ':'; index++);
+            record[i-1].GetComponent<UnityEngine.UI.Text>().text = "Level"+i.ToString()+"\n最高分: "+line.Remove(0,index+1);
 		}
 		sr.Close ();
 	}

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class PlayerControl : MonoBehaviour {
 
-	private const int INSTATIATETED = 1;
+	private const int INSTANTIATED = 1;
 	private const int SHOOTED = 2;
 	private const int GAMEOVER = 3;
 	private const int STOP = 4;
 
-	private int state = INSTATIATETED;             // 状态 1 初始化，2 投球，3 接球，4 死亡
+	private int state = INSTANTIATED;             // 状态 1 初始化，2 投球，3 接球，4 死亡
 	private Transform Ball_Entity;
 	public Vector3 LauchDirection;
 	public float speed = 8.0f;
@@ -29,14 +29,14 @@ public class PlayerControl : MonoBehaviour {
 	private void Reset() {
 		transform.position = Begin_Position ;
 		Ball_Entity = Instantiate (Ball, new Vector3 (0.0f, -4.42f, 0.0f), new Quaternion ());
-		state = INSTATIATETED;
+		state = INSTANTIATED;
 		speed = 5.0f;
 	}
 
 	public float force = 20.0f;
 	private void LaunchTwoBall()
     {
-        if(state==INSTATIATETED) //小球无发射前无法发射
+        if(state==INSTANTIATED) //小球无发射前无法发射
         {
             return;
         }
@@ -47,7 +47,7 @@ public class PlayerControl : MonoBehaviour {
 	}
     private void SpeedUp()
     {
-        if (state == INSTATIATETED) 
+        if (state == INSTANTIATED) 
         {
             return;
         }
